@@ -1,0 +1,11 @@
+namespace SovereignDLL
+{
+    class ConnectionVariables
+    {
+        public byte HashMethod;
+
+        public ConnectionVariables()
+        {
+        }
+    }
+}
