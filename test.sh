@@ -9,6 +9,8 @@ done
 if [ -n "$missing" ]; then
     apt-get update && DEBIAN_FRONTEND=noninteractive apt-get install -y --no-install-recommends $missing
 fi
+# SovereignDLL connects to chat.example: point it at the stub server on this machine.
+grep -q " chat.example" /etc/hosts || echo "127.0.0.1 chat.example" >> /etc/hosts
 dotnet build Aurora.slnx
 runner="$(dotnet nuget locals global-packages --list | sed 's/^[^:]*: //')/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 cd out/tests

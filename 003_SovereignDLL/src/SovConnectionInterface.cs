@@ -195,19 +195,21 @@ namespace SovereignDLL
         {
             try
             {
+                // Reported before the socket closes: closing ends the pending receive, which
+                // would report "remote" first.
+                if (Connected && !Disconnected_RunOnce)
+                {
+                    Disconnected_RunOnce = true;
+                    Disconnected(Cookie, "local");
+                    Connected = false;
+                }
+
                 try
                 {
                     sckSOV.Close();
                 }
                 catch (Exception)
                 {
-                }
-
-                if (Connected && !Disconnected_RunOnce)
-                {
-                    Disconnected_RunOnce = true;
-                    Disconnected(Cookie, "local");
-                    Connected = false;
                 }
             }
             catch (Exception)
