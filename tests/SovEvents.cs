@@ -19,6 +19,11 @@ namespace Tests
             Sovereign.SovLogonEvent += OnLogon;
             Sovereign.SovConnectionEvent += OnConnection;
             Sovereign.ChatEvent += OnChat;
+            Sovereign.IMEvent += OnIM;
+            Sovereign.SovAccountInfoUpdate += OnAccountInfo;
+            Sovereign.SovProfileData += OnProfile;
+            Sovereign.SovFriendsListUpdate += OnFriend;
+            Sovereign.SovDataStream += OnDataStream;
         }
 
         private void OnLogon(int cookie, SovLogonEvents eventID, string message)
@@ -36,12 +41,57 @@ namespace Tests
             Add(cookie + " " + eventID + " " + username + " " + message);
         }
 
+        private void OnIM(SovIMEvents eventID, int sessionID, long flags, long ping, string countrycode, short timezone, string username, string message)
+        {
+            Add("IM " + eventID + " " + sessionID + " " + username + " " + message);
+        }
+
+        private void OnAccountInfo(int cookie, string message)
+        {
+            Add(cookie + " AccountInfo " + message);
+        }
+
+        private void OnProfile(int cookie, string username, string field, string value)
+        {
+            Add(cookie + " Profile " + username + " " + field + "=" + value);
+        }
+
+        private void OnFriend(int cookie, string username, byte status, string message, string profileimage)
+        {
+            Add(cookie + " Friend " + username + " " + status + " " + message + " " + profileimage);
+        }
+
+        private void OnDataStream(int cookie, DataStream stream)
+        {
+            Streams.Add(stream);
+            Add(cookie + " DataStream " + stream.UsernameFrom + " " + stream.TotalSize);
+        }
+
         public void Add(string line)
         {
             lock (Lines)
             {
                 Lines.Add(line);
                 Monitor.PulseAll(Lines);
+            }
+        }
+
+        /// <summary>
+        /// Forgets the lines recorded so far.
+        /// </summary>
+        public void Clear()
+        {
+            lock (Lines)
+            {
+                Lines.Clear();
+            }
+        }
+
+        public bool Seen(string line)
+        {
+            lock (Lines)
+            {
+                return Lines.Contains(line);
             }
         }
 
@@ -66,6 +116,11 @@ namespace Tests
             Sovereign.SovLogonEvent -= OnLogon;
             Sovereign.SovConnectionEvent -= OnConnection;
             Sovereign.ChatEvent -= OnChat;
+            Sovereign.IMEvent -= OnIM;
+            Sovereign.SovAccountInfoUpdate -= OnAccountInfo;
+            Sovereign.SovProfileData -= OnProfile;
+            Sovereign.SovFriendsListUpdate -= OnFriend;
+            Sovereign.SovDataStream -= OnDataStream;
         }
     }
 }

@@ -91,6 +91,76 @@ namespace Tests
             Server.Stop();
             Events.WaitFor("2 Disconnected remote");
         }
+
+        [Fact]
+        public void AnInstantMessageArrivesWithItsSessionID()
+        {
+            LogOn(1, "alice", "pass1");
+            LogOn(2, "carol", "pass2");
+            Sovereign.SendMessage(1, 42, "carol", "hi there");
+            Events.WaitFor("IM MessageFrom 42 alice hi there");
+            Sovereign.SendMessage(1, 43, "nobody", "hi");
+            Events.WaitFor("IM Error 43  nobody is not logged on.");
+        }
+
+        [Fact]
+        public void ProfileFieldsSetAreReadBack()
+        {
+            LogOn(1, "alice", "pass1");
+            LogOn(2, "carol", "pass2");
+            Sovereign.GetProfileData(1, "alice", new string[] { "Location", "Age" }, new string[] { "Here", "30" });
+            Events.WaitFor("1 AccountInfo 0");
+            Sovereign.GetProfileData(2, "alice", new string[] { "Location", "Age", "Sex" });
+            Events.WaitFor("2 Profile alice Location=Here");
+            Events.WaitFor("2 Profile alice Age=30");
+            Events.WaitFor("2 Profile alice Sex=");
+        }
+
+        [Fact]
+        public void FriendsAreAddedListedRemovedClearedAndSeeTheirStatus()
+        {
+            LogOn(1, "alice", "pass1");
+            LogOn(2, "carol", "pass2");
+            Sovereign.AddFriend(1, "carol");
+            Events.WaitFor("1 Friend carol 0  ");
+            Sovereign.SetStatus(2, IMStatus.Away, "lunch", "cat.png");
+            Events.WaitFor("1 Friend carol 1 lunch cat.png");
+            Sovereign.AddFriend(1, "dave");
+            Events.WaitFor("1 Friend dave 0  ");
+            Events.Clear();
+            Sovereign.GetFriends(1);
+            Events.WaitFor("1 Friend carol 1 lunch cat.png");
+            Events.WaitFor("1 Friend dave 0  ");
+            Events.Clear();
+            Sovereign.RemoveFriend(1, "carol");
+            Events.WaitFor("1 Friend dave 0  ");
+            Assert.False(Events.Seen("1 Friend carol 1 lunch cat.png"));
+            Events.Clear();
+            Sovereign.ClearFriends(1);
+            Sovereign.AddFriend(1, "erin");
+            Events.WaitFor("1 Friend erin 0  ");
+            Assert.False(Events.Seen("1 Friend dave 0  "));
+        }
+
+        [Fact]
+        public void DataStreamsArriveWholeWithTheSendersName()
+        {
+            LogOn(1, "alice", "pass1");
+            LogOn(2, "carol", "pass2");
+            string text = new string('a', 1024) + new string('b', 1024) + new string('c', 452);
+            Sovereign.SendDataStream(1, 7, "carol", 1, 2, 99, text);
+            Events.WaitFor("2 DataStream alice 2500");
+            byte[] data = new byte[1500];
+            for (int i = 0; i < data.Length; i++)
+            {
+                data[i] = (byte)i;
+            }
+            Sovereign.SendDataStream(1, 8, "carol", 1, 3, 99, (byte[])data.Clone());
+            Events.WaitFor("2 DataStream alice 1500");
+            Assert.Equal(2, Events.Streams.Count);
+            Assert.Equal(text, Events.Streams[0].GetDataAsString());
+            Assert.Equal(data, Events.Streams[1].GetData());
+        }
     }
 
     public class SovereignClientTests
@@ -104,6 +174,27 @@ namespace Tests
             Assert.Equal("1.2.3", Sovereign.ClientVersion);
             Sovereign.ClientVersion = "1.x";
             Assert.Equal("0.0.0", Sovereign.ClientVersion);
+        }
+
+        [Fact]
+        public void PayloadParsersKeepTheirByteOrderAndShortReadRules()
+        {
+            byte[] payload = { 0xFF, 0xFE, 0x01, 0x00, 0x00, 0x80, (byte)'h', (byte)'i', 0, 0x7F };
+            SovParser sp = new SovParser(payload);
+            Assert.Equal(-257, sp.GetWORD());
+            Assert.Equal(-2147483647, sp.GetDWORD());
+            Assert.Equal("hi", sp.GetString());
+            Assert.Equal(0, sp.GetWORD());
+            Assert.Empty(sp.GetByteArray(2));
+            Assert.Equal(0x7F, sp.GetByte());
+            Assert.Equal("", sp.GetString());
+            DataStreamParser dp = new DataStreamParser(payload);
+            Assert.Equal(-2, dp.GetWORD());
+            Assert.Equal(-2147483647, dp.GetDWORD());
+            Assert.Equal("h", dp.GetString(1));
+            Assert.Equal("i", dp.GetString());
+            Assert.Equal(0, dp.GetDWORD());
+            Assert.Equal(0x7F, dp.GetByte());
         }
 
         [Theory]

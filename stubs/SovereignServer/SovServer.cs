@@ -12,7 +12,8 @@ using SovereignDLL;
 namespace SovereignServer
 {
     /// <summary>
-    /// Serves SovereignDLL clients on 127.0.0.1: logon, account creation, channels and chat.
+    /// Serves SovereignDLL clients on 127.0.0.1: logon, account creation, channels and chat,
+    /// instant messages, profiles, friends and status, and data streams.
     /// Packets are [id byte][WORD length of the whole packet, low byte first][body].
     /// </summary>
     public class SovServer
@@ -182,6 +183,12 @@ namespace SovereignServer
                 case 0x0F:
                     client.Ping = Environment.TickCount - p.GetDWORD();
                     break;
+                case 0x12:
+                    UpdateProfile(client, p);
+                    break;
+                case 0x13:
+                    SendProfile(client, p);
+                    break;
                 case 0x10:
                     LogOn(client, p.GetString(), p.GetString(), p.GetString());
                     break;
@@ -193,6 +200,20 @@ namespace SovereignServer
                     break;
                 case 0x21:
                     Chat(client, p.GetString());
+                    break;
+                // DWORD 0, then the action byte: 0 list, 1 add, 2 remove, 3 clear.
+                case 0x23:
+                    p.GetDWORD();
+                    Friends(client, p.GetByte(), p.GetString());
+                    break;
+                case 0x30:
+                    SetStatus(client, p.GetByte(), p.GetString(), p.GetString());
+                    break;
+                case 0x31:
+                    InstantMessage(client, p.GetDWORD(), p.GetString(), p.GetString());
+                    break;
+                case 0x60:
+                    ForwardDataStream(client, p);
                     break;
             }
         }
@@ -392,6 +413,169 @@ namespace SovereignServer
         }
 
         #endregion
+
+        #region "Instant messages, profiles, friends and data streams"
+
+        /// <summary>
+        /// The named user gets MessageFrom with the session id; an unknown name gives the sender an Error.
+        /// </summary>
+        private void InstantMessage(SovClient client, int sessionid, string username, string message)
+        {
+            SovClient target = Find(username);
+            if (target == null)
+            {
+                SendIMEvent(client, sessionid, 11, null, username + " is not logged on.");
+            }
+            else
+            {
+                SendIMEvent(target, sessionid, 4, client, message);
+            }
+        }
+
+        /// <summary>
+        /// 0x32: DWORD session id, WORD event, then the user's details and the message.
+        /// </summary>
+        private static void SendIMEvent(SovClient to, int sessionid, short eventID, SovClient user, string message)
+        {
+            SovPacketBuffer pb = new SovPacketBuffer();
+            pb.InsertDWORD(sessionid);
+            pb.InsertWORD(eventID);
+            InsertUser(pb, user);
+            pb.InsertNTString(message);
+            to.Send(0x32, pb);
+        }
+
+        /// <summary>
+        /// 0x12: stores the field/value pairs in the sender's account and answers status 0.
+        /// </summary>
+        private void UpdateProfile(SovClient client, SovParser p)
+        {
+            short count = p.GetWORD();
+            for (int i = 0; i < count; i++)
+            {
+                string field = p.GetString();
+                client.Account.Profile[field] = p.GetString();
+            }
+            SovPacketBuffer pb = new SovPacketBuffer();
+            pb.InsertByte(0);
+            client.Send(0x12, pb);
+        }
+
+        /// <summary>
+        /// 0x13: answers the name, the count and each field with the account's value ("" when unset).
+        /// </summary>
+        private void SendProfile(SovClient client, SovParser p)
+        {
+            string username = p.GetString();
+            short count = p.GetWORD();
+            SovAccount account;
+            Accounts.TryGetValue(username, out account);
+            SovPacketBuffer pb = new SovPacketBuffer();
+            pb.InsertNTString(username);
+            pb.InsertWORD(count);
+            for (int i = 0; i < count; i++)
+            {
+                string field = p.GetString();
+                string value;
+                pb.InsertNTString(field);
+                pb.InsertNTString(account != null && account.Profile.TryGetValue(field, out value) ? value : "");
+            }
+            client.Send(0x13, pb);
+        }
+
+        /// <summary>
+        /// Adds, removes or clears the sender's friends, then sends the whole list.
+        /// </summary>
+        private void Friends(SovClient client, byte action, string username)
+        {
+            List<string> friends = client.Account.Friends;
+            if (action == 1 && !friends.Contains(username))
+            {
+                friends.Add(username);
+            }
+            else if (action == 2)
+            {
+                friends.Remove(username);
+            }
+            else if (action == 3)
+            {
+                friends.Clear();
+            }
+            SendFriends(client, friends);
+        }
+
+        /// <summary>
+        /// Stores the sender's status; each connected user who has the sender as a friend gets it.
+        /// </summary>
+        private void SetStatus(SovClient client, byte status, string message, string profileimage)
+        {
+            client.Account.Status = status;
+            client.Account.StatusText = message;
+            client.Account.ProfileImage = profileimage;
+            foreach (SovClient other in Clients.FindAll(c => c.Account != null && c.Account.Friends.Contains(client.Account.Name)))
+            {
+                SendFriends(other, new List<string> { client.Account.Name });
+            }
+        }
+
+        /// <summary>
+        /// 0x24: count byte, then per friend: name, status byte, status text, profile image.
+        /// </summary>
+        private void SendFriends(SovClient to, List<string> friends)
+        {
+            SovPacketBuffer pb = new SovPacketBuffer();
+            pb.InsertByte((byte)friends.Count);
+            foreach (string username in friends)
+            {
+                SovAccount friend;
+                if (!Accounts.TryGetValue(username, out friend))
+                {
+                    friend = new SovAccount(username, "");
+                }
+                pb.InsertNTString(username);
+                pb.InsertByte(friend.Status);
+                pb.InsertNTString(friend.StatusText);
+                pb.InsertNTString(friend.ProfileImage);
+            }
+            to.Send(0x24, pb);
+        }
+
+        /// <summary>
+        /// Forwards a chunk to the recipient with the sender's name (byte 0), then answers the
+        /// sender (byte 1) so that its next queued chunk follows.
+        /// </summary>
+        private void ForwardDataStream(SovClient client, SovParser p)
+        {
+            p.GetDWORD();
+            short type = p.GetWORD();
+            short stream = p.GetWORD();
+            int sessionid = p.GetDWORD();
+            SovClient target = Find(p.GetString());
+            int total = p.GetDWORD();
+            short length = p.GetWORD();
+            SovPacketBuffer pb = new SovPacketBuffer();
+            if (target != null)
+            {
+                pb.InsertByte(0);
+                pb.InsertWORD(type);
+                pb.InsertWORD(stream);
+                pb.InsertDWORD(sessionid);
+                pb.InsertNTString(client.Account.Name);
+                pb.InsertDWORD(total);
+                pb.InsertWORD(length);
+                pb.InsertByteArray(p.GetByteArray(length));
+                target.Send(0x60, pb);
+                pb = new SovPacketBuffer();
+            }
+            pb.InsertByte(1);
+            pb.InsertWORD(type);
+            pb.InsertWORD(stream);
+            pb.InsertDWORD(sessionid);
+            pb.InsertByte(0);
+            client.Send(0x60, pb);
+        }
+
+        #endregion
     }
 
     /// <summary>
@@ -449,6 +633,13 @@ namespace SovereignServer
         /// </summary>
         public string Digits;
         public string EmailAddress = "";
+        public Dictionary<string, string> Profile = new Dictionary<string, string>();
+        public List<string> Friends = new List<string>();
+        /// <summary>
+        /// The last status set with 0x30: an IMStatus value, Online (0) until then.
+        /// </summary>
+        public byte Status;
+        public string StatusText = "", ProfileImage = "";
 
         public SovAccount(string name, string digits)
         {
