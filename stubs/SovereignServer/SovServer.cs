@@ -183,17 +183,17 @@ namespace SovereignServer
                 case 0x0F:
                     client.Ping = Environment.TickCount - p.GetDWORD();
                     break;
-                case 0x12:
-                    UpdateProfile(client, p);
-                    break;
-                case 0x13:
-                    SendProfile(client, p);
-                    break;
                 case 0x10:
                     LogOn(client, p.GetString(), p.GetString(), p.GetString());
                     break;
                 case 0x11:
                     CreateAccount(client, p.GetString(), p.GetString(), p.GetString(), p.GetString());
+                    break;
+                case 0x12:
+                    UpdateProfile(client, p);
+                    break;
+                case 0x13:
+                    SendProfile(client, p);
                     break;
                 case 0x20:
                     JoinChannel(client, p.GetString());
