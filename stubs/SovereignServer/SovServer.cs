@@ -223,7 +223,6 @@ namespace SovereignServer
         /// </summary>
         private void LogOn(SovClient client, string username, string digits, string swaps)
         {
-            SovAccount account;
             byte result = 2;
             if (username.IndexOf("@Genesis") > -1)
             {
@@ -250,9 +249,9 @@ namespace SovereignServer
             pb.InsertNTString(username);
             pb.InsertNTString("");
             client.Send(0x10, pb);
-            if (result == 0 && Accounts.TryGetValue(username, out account))
+            if (result == 0)
             {
-                client.Account = account;
+                client.Account = Accounts[username];
                 pb = new SovPacketBuffer();
                 pb.InsertDWORD(Environment.TickCount);
                 client.Send(0x0F, pb);
