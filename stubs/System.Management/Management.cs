@@ -1,6 +1,8 @@
 // Stand-in for WMI (System.Management), which Mono does not implement: only the members that
 // SovereignDLL's clsFunctions calls. It answers Win32_Processor and Win32_PhysicalMemory from this
-// machine's /proc/cpuinfo and /proc/meminfo.
+// machine's /proc/cpuinfo and /proc/meminfo. On x86 the processor's signature comes from the cpu family,
+// model, stepping and flags lines; on Arm, from the CPU implementer, architecture, variant, part and
+// revision lines.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -86,10 +88,16 @@ namespace System.Management
         }
 
         /// <summary>
-        /// The first processor's signature as CPUID leaf 1 gives it (EDX features, then EAX), in hex.
+        /// The first processor's signature in hex: on x86 as CPUID leaf 1 gives it (EDX features, then EAX),
+        /// on Arm as its main ID register (MIDR) holds it.
         /// </summary>
         private static string GetProcessorId()
         {
+            if (ReadField("/proc/cpuinfo", "CPU implementer") != "")
+            {
+                ulong midr = (ReadNumber("CPU implementer") << 24) | (ReadNumber("CPU variant") << 20) | (ReadNumber("CPU architecture") << 16) | (ReadNumber("CPU part") << 4) | ReadNumber("CPU revision");
+                return midr.ToString("X16");
+            }
             int family = Convert.ToInt32(ReadField("/proc/cpuinfo", "cpu family"));
             int model = Convert.ToInt32(ReadField("/proc/cpuinfo", "model"));
             int stepping = Convert.ToInt32(ReadField("/proc/cpuinfo", "stepping"));
@@ -105,6 +113,15 @@ namespace System.Management
                 }
             }
             return edx.ToString("X8") + eax.ToString("X8");
+        }
+
+        /// <summary>
+        /// A number from /proc/cpuinfo: hex where it begins with "0x", else decimal.
+        /// </summary>
+        private static ulong ReadNumber(string name)
+        {
+            string value = ReadField("/proc/cpuinfo", name);
+            return value.StartsWith("0x") ? Convert.ToUInt64(value.Substring(2), 16) : Convert.ToUInt64(value);
         }
 
         /// <summary>
