@@ -41,9 +41,9 @@ namespace Tests
             Add(cookie + " " + eventID + " " + username + " " + message);
         }
 
-        private void OnIM(SovIMEvents eventID, int sessionID, long flags, long ping, string countrycode, short timezone, string username, string message)
+        private void OnIM(int cookie, SovIMEvents eventID, int sessionID, long flags, long ping, string countrycode, short timezone, string username, string message)
         {
-            Add("IM " + eventID + " " + sessionID + " " + username + " " + message);
+            Add(cookie + " IM " + eventID + " " + sessionID + " " + username + " " + message);
         }
 
         private void OnAccountInfo(int cookie, string message)

@@ -98,9 +98,9 @@ namespace Tests
             LogOn(1, "alice", "pass1");
             LogOn(2, "carol", "pass2");
             Sovereign.SendMessage(1, 42, "carol", "hi there");
-            Events.WaitFor("IM MessageFrom 42 alice hi there");
+            Events.WaitFor("2 IM MessageFrom 42 alice hi there");
             Sovereign.SendMessage(1, 43, "nobody", "hi");
-            Events.WaitFor("IM Error 43  nobody is not logged on.");
+            Events.WaitFor("1 IM Error 43  nobody is not logged on.");
         }
 
         [Fact]
@@ -153,9 +153,9 @@ namespace Tests
             byte[] data = new byte[1500];
             for (int i = 0; i < data.Length; i++)
             {
-                data[i] = (byte)i;
+                data[i] = (byte)(i % 251);
             }
-            Sovereign.SendDataStream(1, 8, "carol", 1, 3, 99, (byte[])data.Clone());
+            Sovereign.SendDataStream(1, 8, "carol", 1, 3, 99, data);
             Events.WaitFor("2 DataStream alice 1500");
             Assert.Equal(2, Events.Streams.Count);
             Assert.Equal(text, Events.Streams[0].GetDataAsString());

@@ -311,16 +311,22 @@ namespace SovereignDLL
                     packets.Add(pb);
                 }
                 // Only the first chunk is sent immediately, and only when nothing is queued. All
-                // other chunks wait in DataStreamQueue in their original order.
+                // other chunks wait in DataStreamQueue in their original order, queued before the
+                // first goes out, since the server's answer to it sends the next one.
+                SovPacketBuffer first = null;
                 if (DataStreamQueue.Count == 0 && packets.Count > 0)
                 {
-                    packets[0].SendPacket((byte)96);
+                    first = packets[0];
                     packets.RemoveAt(0);
                 }
                 while (packets.Count > 0)
                 {
                     DataStreamQueue.Add(packets[0]);
                     packets.RemoveAt(0);
+                }
+                if (first != null)
+                {
+                    first.SendPacket((byte)96);
                 }
                 GC.Collect();
             }
@@ -337,6 +343,8 @@ namespace SovereignDLL
             try
             {
                 int datalen = data.Length;
+                // Sliced from a copy, so the caller's array is left as it was.
+                data = (byte[])data.Clone();
                 List<byte[]> datapackets = new List<byte[]>();
                 while(data.Length > 0)
                 {
@@ -344,8 +352,8 @@ namespace SovereignDLL
                     {
                         byte[] packet = new byte[maxDataStreamLength];
                         Array.Copy(data, packet, packet.Length);
-                        // The unsent tail is moved to the front and the array is shrunk, so each
-                        // pass takes the next slice from index 0.
+                        // The unsent tail is moved to the front of the copy and the copy is shrunk,
+                        // so each pass takes the next slice from index 0.
                         Array.Copy(data, maxDataStreamLength, data, 0, data.Length - maxDataStreamLength);
                         Array.Resize(ref data, data.Length - maxDataStreamLength);
                         datapackets.Add(packet);
@@ -372,15 +380,20 @@ namespace SovereignDLL
                     pb.InsertByteArray(datapackets[i]);
                     packets.Add(pb);
                 }
+                SovPacketBuffer first = null;
                 if (DataStreamQueue.Count == 0 && packets.Count > 0)
                 {
-                    packets[0].SendPacket((byte)96);
+                    first = packets[0];
                     packets.RemoveAt(0);
                 }
                 while (packets.Count > 0)
                 {
                     DataStreamQueue.Add(packets[0]);
                     packets.RemoveAt(0);
+                }
+                if (first != null)
+                {
+                    first.SendPacket((byte)96);
                 }
                 GC.Collect();
             }

@@ -22,7 +22,7 @@ namespace SovereignDLL
 
         public static event ChatEventHandler ChatEvent;
 
-        public static event IMEvent IMEvent;
+        public static event IMEventHandler IMEvent;
 
         internal static void LogonEvent(int cookie, SovLogonEvents EventID, string Message)
         {
@@ -52,7 +52,7 @@ namespace SovereignDLL
         {
             if (IMEvent != null)
             {
-                IMEvent(EventID, sessionid, flags, ping, countrycode, tzdiff, username, message);
+                IMEvent(cookie, EventID, sessionid, flags, ping, countrycode, tzdiff, username, message);
             }
         }
 

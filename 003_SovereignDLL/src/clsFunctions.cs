@@ -21,7 +21,7 @@ namespace SovereignDLL
                 if (cores == string.Empty)
                 {
                     // only return cpuID for the first core (1 socket), not the number of cores.
-                    cores = mo.Properties["ProcessorId"].Value.ToString();
+                    cores = Convert.ToString(mo.Properties["ProcessorId"].Value);
                 }
             }
             return cores;

@@ -59,7 +59,7 @@ namespace SovereignDLL
 
                             spbNewPacket.InsertNTString(System.Environment.OSVersion.VersionString);
                             spbNewPacket.InsertNTString(Connection.Functions.GetProcessorID());
-                            spbNewPacket.InsertWORD(Convert.ToInt16(Connection.Functions.GetTotalMemoryMB()));
+                            spbNewPacket.InsertWORD(Convert.ToInt16(Math.Min(Connection.Functions.GetTotalMemoryMB(), short.MaxValue)));
                             spbNewPacket.SendPacket(0x04);
 
                             spbNewPacket.InsertNTString(Sovereign._ClientName);
@@ -159,7 +159,7 @@ namespace SovereignDLL
                                 spbNewPacket.InsertNTString(Connection.Username);
                                 spbNewPacket.InsertNTString(w2[1]);
                                 spbNewPacket.InsertNTString(w2[0]);
-                                spbNewPacket.InsertByte(0x00);
+                                spbNewPacket.InsertByte(Connection.ClientType);
                                 spbNewPacket.SendPacket(0x10);
                                 break;                            
                             case 0x01:
@@ -256,7 +256,7 @@ namespace SovereignDLL
                 {
                     if (DataStreams[i].StreamID == stream)
                     {
-                        if (DataStreams[i].UsernameFrom == user || DataStreams[i].SessionID == sessionid)
+                        if (DataStreams[i].UsernameFrom == user && DataStreams[i].SessionID == sessionid)
                         {
                             CData = DataStreams[i];
                             break;
