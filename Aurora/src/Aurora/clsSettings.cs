@@ -156,7 +156,7 @@ namespace Aurora
             // Every property setter calls this, so each single change rewrites the whole file.
             // Setting several values in a row performs that many writes, and a failing write
             // surfaces as an exception from the setter that triggered it.
-            App.Interface.ConfigWriter.ady((object)this, Filename);
+            App.Interface.ConfigWriter.Write((object)this, Filename);
         }
 
         #endregion
@@ -226,11 +226,11 @@ namespace Aurora
                 // through app on every set, including when the value is unchanged.
                 if (value)
                 {
-                    app.Logger.aes();
+                    app.Logger.StartLogging();
                 }
                 else
                 {
-                    app.Logger.aer();
+                    app.Logger.StopLogging();
                 }
             }
         }

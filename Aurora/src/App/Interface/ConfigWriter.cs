@@ -13,7 +13,7 @@ namespace App.Interface
         /// <summary>
         /// Writes the object to the file with binary serialization, replacing what the file held.
         /// </summary>
-        public static void ady(object obj, string file)
+        public static void Write(object obj, string file)
         {
             using (FileStream fs = new FileStream(file, FileMode.Create))
             {

@@ -41,7 +41,7 @@ namespace App.Interface
         /// <summary>
         /// Turns logging to file on: opens the chat log for appending, creating it.
         /// </summary>
-        public void aes()
+        public void StartLogging()
         {
             if (ChatLog == null)
             {
@@ -52,7 +52,7 @@ namespace App.Interface
         /// <summary>
         /// Turns logging to file off: closes the chat log.
         /// </summary>
-        public void aer()
+        public void StopLogging()
         {
             if (ChatLog != null)
             {
