@@ -30,7 +30,7 @@ namespace SovereignDLL
         public short GetWORD()
         {
             if (Data.Length - Position < 2) return 0;
-            short result = IntFromWORD(Data[Position], Data[Position + 1]);
+            short result = ShortFromWORD(Data[Position], Data[Position + 1]);
             Position = Position + 2;
             return result;
         }
@@ -41,7 +41,7 @@ namespace SovereignDLL
         public int GetDWORD()
         {
             if (Data.Length - Position < 4) return 0;
-            int result = LongFromDWORD(Data[Position], Data[Position + 1], Data[Position + 2], Data[Position + 3]);
+            int result = IntFromDWORD(Data[Position], Data[Position + 1], Data[Position + 2], Data[Position + 3]);
             Position = Position + 4;
             return result;
         }
@@ -108,7 +108,7 @@ namespace SovereignDLL
             return result;
         }
 
-        private short IntFromWORD(byte b0, byte b1)
+        private short ShortFromWORD(byte b0, byte b1)
         {
             short result = 0;
             try
@@ -122,7 +122,7 @@ namespace SovereignDLL
             }
             return result;
         }
-        private int LongFromDWORD(byte b0, byte b1, byte b2, byte b3)
+        private int IntFromDWORD(byte b0, byte b1, byte b2, byte b3)
         {
             int i0 = Convert.ToInt32(b3);
             int i1 = Convert.ToInt32(b2);

@@ -34,12 +34,12 @@ namespace SovereignDLL
             byte b3 = (byte)((value & 0xFF0000L) >> 0x10);
             byte b2 = (byte)((value & 0xFF00L) >> 8);
             byte b1 = (byte)(value & 255);
-            byte[] datazor = new byte[4];
-            datazor[0] = b1;
-            datazor[1] = b2;
-            datazor[2] = b3;
-            datazor[3] = b4;
-            return datazor;
+            byte[] data = new byte[4];
+            data[0] = b1;
+            data[1] = b2;
+            data[2] = b3;
+            data[3] = b4;
+            return data;
         }
 
         public void InsertWORD(long data)

@@ -42,13 +42,13 @@ namespace SovereignDLL
 
         internal string[] Encode(string Text)
         {
-            string crap = "";
+            string digits = "";
             for (int i = 0; i < Text.Length; i++)
             {
-                crap += ((int)Text.Substring(i, 1).ToCharArray()[0]).ToString().PadLeft(3, '0');
+                digits += ((int)Text.Substring(i, 1).ToCharArray()[0]).ToString().PadLeft(3, '0');
             }
-            string[] code = new string[crap.Length];
-            for (int i = 0; i < crap.Length; i++)
+            string[] code = new string[digits.Length];
+            for (int i = 0; i < digits.Length; i++)
             {
                 if ((i % 3) == 2)
                 {
@@ -56,7 +56,7 @@ namespace SovereignDLL
                 }
                 else
                 {
-                    code[i] = crap.Substring(i, 1);
+                    code[i] = digits.Substring(i, 1);
                 }
             }
             Random rand = new Random(Environment.TickCount);
@@ -68,34 +68,34 @@ namespace SovereignDLL
 
             for (int i = 0; i < HashChance; i++)
             {
-                r1[i] = rand.Next(crap.Length);
-                r2[i] = rand.Next(crap.Length);
+                r1[i] = rand.Next(digits.Length);
+                r2[i] = rand.Next(digits.Length);
                 string temp = code[r1[i]];
                 code[r1[i]] = code[r2[i]];
                 code[r2[i]] = temp;
             }
 
-            string code2 = "";
+            string swaps = "";
             for (int i = 0; i < HashChance; i++)
             {
-                code2 += ((char)(r1[i] + 50)).ToString() + ((char)(r2[i] + 50)).ToString();
+                swaps += ((char)(r1[i] + 50)).ToString() + ((char)(r2[i] + 50)).ToString();
             }
 
             // now make the code string into a real variable
-            crap = "";
+            digits = "";
             for (int i = 0; i <= code.GetUpperBound(0); i++)
             {
-                crap += code[i];
+                digits += code[i];
             }
 
             // now "encrypt" it
-            string w2 = "";
-            for (int i = 0; i < crap.Length; i++)
+            string encoded = "";
+            for (int i = 0; i < digits.Length; i++)
             {
-                w2 = w2 + ((char)(System.Convert.ToInt32(crap.Substring(i, 1)) + 10)).ToString();
+                encoded = encoded + ((char)(System.Convert.ToInt32(digits.Substring(i, 1)) + 10)).ToString();
             }
 
-            return new string[] { code2, w2 };
+            return new string[] { swaps, encoded };
         }
 
         internal int IntFromWORD(string WORD)

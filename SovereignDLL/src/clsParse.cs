@@ -31,10 +31,10 @@ namespace SovereignDLL
                     // SSwitchChannel
                     case 0x01:
                         // some details we don't need.
-                        byte b0 = spParser.GetByte(); // ver
+                        byte Version = spParser.GetByte(); // ver
                         byte HashMethod = spParser.GetByte(); // hash method, 0 or 1.
 
-                        if (b0 == 1)
+                        if (Version == 1)
                         {
                             Connection.HashingRequired(Connection.Cookie);
                             Connection.Vars.HashMethod = HashMethod;
@@ -80,10 +80,10 @@ namespace SovereignDLL
                             }
                             else
                             {
-                                string[] ep = Connection.Functions.Encode(Connection.Password);
+                                string[] EncodedPassword = Connection.Functions.Encode(Connection.Password);
                                 spbNewPacket.InsertNTString(Connection.Username);
-                                spbNewPacket.InsertNTString(ep[1]);
-                                spbNewPacket.InsertNTString(ep[0]);
+                                spbNewPacket.InsertNTString(EncodedPassword[1]);
+                                spbNewPacket.InsertNTString(EncodedPassword[0]);
                                 spbNewPacket.InsertByte(Connection.ClientType);
                                 spbNewPacket.SendPacket(0x10);
                             }
@@ -98,10 +98,10 @@ namespace SovereignDLL
                         break;
                     // SLogOnResponse
                     case 0x10:
-                        byte b1 = spParser.GetByte();
+                        byte LogonResult = spParser.GetByte();
                         string Reason = spParser.GetString();
                         string extra = spParser.GetString();
-                        switch (b1)
+                        switch (LogonResult)
                         {
                             case 0x00:
                                 // checks out. all good, stuff to do. put your logon stuff here.
@@ -120,10 +120,10 @@ namespace SovereignDLL
                             case 0x01:
                                 // not found, do new user stuff here.
                                 Connection.CreatingAccount(Connection.Cookie, Reason);
-                                string[] w2 = Connection.Functions.Encode(Connection.Password);
+                                string[] EncodedPassword = Connection.Functions.Encode(Connection.Password);
                                 spbNewPacket.InsertNTString(Connection.Username);
-                                spbNewPacket.InsertNTString(w2[1]);
-                                spbNewPacket.InsertNTString(w2[0]);
+                                spbNewPacket.InsertNTString(EncodedPassword[1]);
+                                spbNewPacket.InsertNTString(EncodedPassword[0]);
                                 spbNewPacket.InsertNTString(Connection.EmailAddress);
                                 spbNewPacket.SendPacket(0x11);
                                 break;
@@ -149,16 +149,16 @@ namespace SovereignDLL
                         break;
                     // SCreateAccountStatus
                     case 0x11:
-                        byte b2 = spParser.GetByte();
+                        byte CreateResult = spParser.GetByte();
                         string reason = spParser.GetString();
-                        switch (b2)
+                        switch (CreateResult)
                         {
                             case 0x00:
                                 Connection.AccountCreated(Connection.Cookie);
-                                string[] w2 = Connection.Functions.Encode(Connection.Password);                                
+                                string[] EncodedPassword = Connection.Functions.Encode(Connection.Password);                                
                                 spbNewPacket.InsertNTString(Connection.Username);
-                                spbNewPacket.InsertNTString(w2[1]);
-                                spbNewPacket.InsertNTString(w2[0]);
+                                spbNewPacket.InsertNTString(EncodedPassword[1]);
+                                spbNewPacket.InsertNTString(EncodedPassword[0]);
                                 spbNewPacket.InsertByte(Connection.ClientType);
                                 spbNewPacket.SendPacket(0x10);
                                 break;                            
@@ -181,8 +181,8 @@ namespace SovereignDLL
                         break;
                     // SAccountInfo
                     case 0x12:
-                        byte b3 = spParser.GetByte();
-                        Connection.evAccountInfoUpdate(Connection.Cookie, b3.ToString());
+                        byte AccountInfoResult = spParser.GetByte();
+                        Connection.evAccountInfoUpdate(Connection.Cookie, AccountInfoResult.ToString());
                         break;
                     // SProfileData
                     case 0x13:
@@ -212,8 +212,8 @@ namespace SovereignDLL
                         break;
                     // SDataStream
                     case 0x60:
-                        byte b4 = spParser.GetByte();
-                        if (b4 == 0x01)
+                        byte StreamPacketType = spParser.GetByte();
+                        if (StreamPacketType == 0x01)
                         {
                             // this is the DataStream Header
                             short f1 = spParser.GetWORD();
