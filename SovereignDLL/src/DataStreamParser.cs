@@ -117,7 +117,7 @@ namespace SovereignDLL
             }
             catch (OverflowException)
             {
-                int x = (int)((b0 << 8) + b1);
+                int x = (b0 << 8) + b1;
                 result = Convert.ToInt16(x - Convert.ToInt32(UInt16.MaxValue) - 1);
             }
             return result;

@@ -79,7 +79,7 @@ namespace SovereignDLL
             {
                 sckSOV.BeginReceive(bBuf, 0, bBuf.Length, SocketFlags.None, cbData, null);
                 SendBuffer.InsertByte(0);
-                SendBuffer.SendPacket((byte)0x01);
+                SendBuffer.SendPacket(0x01);
                 eConnected(Cookie);
             }
             catch (SocketException)
@@ -226,7 +226,7 @@ namespace SovereignDLL
             snd.InsertDWORD(sessionid);
             snd.InsertNTString(username);
             snd.InsertNTString(message);
-            snd.SendPacket((byte)49);
+            snd.SendPacket(49);
         }
         /// <summary>
         /// Packet 33 carries a plain chat line as one null-terminated string.
@@ -235,7 +235,7 @@ namespace SovereignDLL
         {
             SovPacketBuffer snd = new SovPacketBuffer(this);
             snd.InsertNTString(message);
-            snd.SendPacket((byte)33);
+            snd.SendPacket(33);
         }
         /// <summary>
         /// Packet 19 carries the username, a WORD count of fields, then each field name. Field
@@ -250,7 +250,7 @@ namespace SovereignDLL
             {
                 snd.InsertNTString(fields[i]);
             }
-            snd.SendPacket((byte)19);
+            snd.SendPacket(19);
         }
         /// <summary>
         /// When the arrays differ in length, nothing is sent. Otherwise packet 18 carries a count
@@ -269,7 +269,7 @@ namespace SovereignDLL
                 snd.InsertNTString(fields[i]);
                 snd.InsertNTString(values[i]);
             }
-            snd.SendPacket((byte)18);
+            snd.SendPacket(18);
         }
         /// <summary>
         /// The data is split into slices of at most maxDataStreamLength. Every packet repeats the
@@ -326,7 +326,7 @@ namespace SovereignDLL
                 }
                 if (first != null)
                 {
-                    first.SendPacket((byte)96);
+                    first.SendPacket(96);
                 }
                 GC.Collect();
             }
@@ -393,7 +393,7 @@ namespace SovereignDLL
                 }
                 if (first != null)
                 {
-                    first.SendPacket((byte)96);
+                    first.SendPacket(96);
                 }
                 GC.Collect();
             }
@@ -411,7 +411,7 @@ namespace SovereignDLL
             snd.InsertDWORD(0);
             snd.InsertByte(1);
             snd.InsertNTString(username);
-            snd.SendPacket((byte)35);
+            snd.SendPacket(35);
         }
         public void RemoveFriend(string username)
         {
@@ -419,21 +419,21 @@ namespace SovereignDLL
             snd.InsertDWORD(0);
             snd.InsertByte(2);
             snd.InsertNTString(username);
-            snd.SendPacket((byte)35);
+            snd.SendPacket(35);
         }
         public void GetFriends()
         {
             SovPacketBuffer snd = new SovPacketBuffer(this);
             snd.InsertDWORD(0);
             snd.InsertByte(0);
-            snd.SendPacket((byte)35);
+            snd.SendPacket(35);
         }
         public void ClearFriends()
         {
             SovPacketBuffer snd = new SovPacketBuffer(this);
             snd.InsertDWORD(0);
             snd.InsertByte(3);
-            snd.SendPacket((byte)35);
+            snd.SendPacket(35);
         }
         /// <summary>
         /// Packet 48 carries the status byte, followed by the null-terminated status text and
@@ -445,7 +445,7 @@ namespace SovereignDLL
             snd.InsertByte((byte)status);
             snd.InsertNTString(message);
             snd.InsertNTString(profileImage);
-            snd.SendPacket((byte)48);
+            snd.SendPacket(48);
         }
         #endregion
     }

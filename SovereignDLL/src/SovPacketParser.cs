@@ -165,7 +165,7 @@ namespace SovereignDLL
 			try
 			{
 				// If the copy throws, the exception is swallowed and the result stays all zeros.
-				Array.Copy ((Array) Data, Position, (Array) toReturn, 0, Length);
+				Array.Copy (Data, Position, toReturn, 0, Length);
 			}
 			catch (Exception)
 			{

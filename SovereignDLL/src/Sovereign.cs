@@ -98,9 +98,9 @@ namespace SovereignDLL
         {
             set
             {
-                if (value.ToString().Length > 20)
+                if (value.Length > 20)
                 {
-                    _ClientName = value.ToString().Substring(0, 20);
+                    _ClientName = value.Substring(0, 20);
                 }
                 else
                 {

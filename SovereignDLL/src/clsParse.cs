@@ -46,15 +46,14 @@ namespace SovereignDLL
                             Connection.SendingClientInfo(Connection.Cookie);
                             // INSERT STRING 4 (locale)
                             TimeSpan tsDiff = DateTime.Now.ToLocalTime().Subtract(DateTime.Now.ToUniversalTime());
-                            int iTZDiffHours = Convert.ToInt16(tsDiff.Hours);
+                            int iTZDiffHours = tsDiff.Hours;
                             if (DateTime.Now.IsDaylightSavingTime())
                             {
                                 iTZDiffHours -= 1;
                             }
                             spbNewPacket.InsertNonNTString(" ASU");
                             spbNewPacket.InsertWORD(iTZDiffHours);
-                            int iDSTvalue = Convert.ToByte(DateTime.Now.IsDaylightSavingTime());
-                            spbNewPacket.InsertByte((byte)iDSTvalue);
+                            spbNewPacket.InsertByte(Convert.ToByte(DateTime.Now.IsDaylightSavingTime()));
                             spbNewPacket.SendPacket(0x03);
 
                             spbNewPacket.InsertNTString(System.Environment.OSVersion.VersionString);
@@ -235,7 +234,7 @@ namespace SovereignDLL
                             string b_username = spParser.GetString();
                             int b_size = spParser.GetDWORD();
                             short b_datalen = spParser.GetWORD();  
-                            string b_data = spParser.GetString((int)b_datalen);
+                            string b_data = spParser.GetString(b_datalen);
                             ParseDataStream(b_type, b_stream, b_username, b_sessionid, b_size, b_data);
                         }
 
@@ -291,14 +290,13 @@ namespace SovereignDLL
             try
             {
                 // Connection specific chat/general events.
-                SovPacketBuffer spbNewPacket = new SovPacketBuffer(Connection);
                 SovPacketParser spParser = new SovPacketParser(data);
 
                 int EventType = spParser.GetWORD();
                 long EventFlags = spParser.GetDWORD();
                 long EventPing = spParser.GetDWORD();
                 string EventCountryCode = Connection.Functions.ReverseString(spParser.GetString(4).Replace(" ", ""));
-                short EventTZDiff = Convert.ToInt16(spParser.GetWORD());
+                short EventTZDiff = spParser.GetWORD();
                 string EventUsername = spParser.GetString();
                 string EventMessage = spParser.GetString();
 
@@ -365,7 +363,6 @@ namespace SovereignDLL
             try
             {
                 // Instant message session events.
-                SovPacketBuffer spbNewPacket = new SovPacketBuffer(Connection);
                 SovPacketParser spParser = new SovPacketParser(data);
 
                 int SessionID = spParser.GetDWORD();
@@ -373,7 +370,7 @@ namespace SovereignDLL
                 long EventFlags = spParser.GetDWORD();
                 long EventPing = spParser.GetDWORD();
                 string EventCountryCode = Connection.Functions.ReverseString(spParser.GetString(4).Replace(" ", ""));
-                short EventTZDiff = Convert.ToInt16(spParser.GetWORD());
+                short EventTZDiff = spParser.GetWORD();
                 string EventUsername = spParser.GetString();
                 string EventMessage = spParser.GetString();
 

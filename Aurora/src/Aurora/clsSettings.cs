@@ -156,7 +156,7 @@ namespace Aurora
             // Every property setter calls this, so each single change rewrites the whole file.
             // Setting several values in a row performs that many writes, and a failing write
             // surfaces as an exception from the setter that triggered it.
-            App.Interface.ConfigWriter.Write((object)this, Filename);
+            App.Interface.ConfigWriter.Write(this, Filename);
         }
 
         #endregion
