@@ -60,8 +60,8 @@ namespace SovereignDLL
             Disconnected_RunOnce = false;
             sckSOV = new System.Net.Sockets.Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
             IPHostEntry ipHostInfo = Dns.Resolve(ServerIP);
-            IPEndPoint ipAddresses = new IPEndPoint(ipHostInfo.AddressList[0], ServerPort);
-            sckSOV.BeginConnect(ipAddresses, cbConnect, sckSOV);
+            IPEndPoint ipEndPoint = new IPEndPoint(ipHostInfo.AddressList[0], ServerPort);
+            sckSOV.BeginConnect(ipEndPoint, cbConnect, sckSOV);
             // This is raised after BeginConnect has been started, so the connected callback may
             // already be running.
             Connecting(Cookie);
@@ -277,7 +277,7 @@ namespace SovereignDLL
         /// Example: 2500 chars become 1024, 1024 and 452. Empty data produces no packets, and any
         /// exception is swallowed.
         /// </summary>
-        public void SendDataStream(int cookie, string username, short typeid, short streamid, int sessionid, string data)
+        public void SendDataStream(int dscookie, string username, short typeid, short streamid, int sessionid, string data)
         {
             try
             {
@@ -300,7 +300,7 @@ namespace SovereignDLL
                 for (int i = 0; i < datapackets.Count; i++)
                 {
                     SovPacketBuffer pb = new SovPacketBuffer(this);
-                    pb.InsertDWORD(cookie);
+                    pb.InsertDWORD(dscookie);
                     pb.InsertWORD(typeid);
                     pb.InsertWORD(streamid);
                     pb.InsertDWORD(sessionid);
@@ -338,7 +338,7 @@ namespace SovereignDLL
         /// This is the byte-array form of the string overload above, with the same slicing, header
         /// and queueing rules.
         /// </summary>
-        public void SendDataStream(int cookie, string username, short typeid, short streamid, int sessionid, byte[] data)
+        public void SendDataStream(int dscookie, string username, short typeid, short streamid, int sessionid, byte[] data)
         {
             try
             {
@@ -370,7 +370,7 @@ namespace SovereignDLL
                 for (int i = 0; i < datapackets.Count; i++)
                 {
                     SovPacketBuffer pb = new SovPacketBuffer(this);
-                    pb.InsertDWORD(cookie);
+                    pb.InsertDWORD(dscookie);
                     pb.InsertWORD(typeid);
                     pb.InsertWORD(streamid);
                     pb.InsertDWORD(sessionid);

@@ -13,18 +13,18 @@ namespace SovereignDLL
 
         internal string GetProcessorID()
         {
-            string cores = string.Empty;
+            string processorID = string.Empty;
             ManagementClass mc = new ManagementClass("Win32_Processor"); 
             ManagementObjectCollection moc = mc.GetInstances();
             foreach (ManagementObject mo in moc)
             {
-                if (cores == string.Empty)
+                if (processorID == string.Empty)
                 {
                     // only return cpuID for the first core (1 socket), not the number of cores.
-                    cores = Convert.ToString(mo.Properties["ProcessorId"].Value);
+                    processorID = Convert.ToString(mo.Properties["ProcessorId"].Value);
                 }
             }
-            return cores;
+            return processorID;
         }
 
         internal int GetTotalMemoryMB()
